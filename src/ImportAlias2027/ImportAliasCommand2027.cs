@@ -1,0 +1,37 @@
+using System;
+using Rhino;
+using Rhino.Commands;
+using Rhino.Input;
+using Rhino.Input.Custom;
+using Rhino.PlugIns;
+using Rhino.Collections;
+using Rhino.DocObjects;
+using Rhino.DocObjects.Tables;
+using Rhino.Geometry;
+using Rhino.FileIO;
+using Rhino.UI;
+using Eto.Forms;
+using Environment = System.Environment;
+
+namespace ImportAlias2027
+{
+    public class ImportAliasCommand2027 : Command
+    {
+        public ImportAliasCommand2027()
+        {
+            Instance = this;
+        }
+
+        public static ImportAliasCommand2027 Instance
+        {
+            get; private set;
+        }
+
+        public override string EnglishName => "ImportAliasCommand2027";
+
+        protected override Result RunCommand(RhinoDoc doc, RunMode mode)
+        {
+            return Result.Success;
+        }
+    }
+}
