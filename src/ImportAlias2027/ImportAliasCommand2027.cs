@@ -1,10 +1,7 @@
 using System;
 using Rhino;
 using Rhino.Commands;
-using Rhino.Input;
-using Rhino.Input.Custom;
 using Rhino.PlugIns;
-using Rhino.Collections;
 using Rhino.DocObjects;
 using Rhino.DocObjects.Tables;
 using Rhino.Geometry;
@@ -31,6 +28,12 @@ namespace ImportAlias2027
 
         protected override Result RunCommand(RhinoDoc doc, RunMode mode)
         {
+            OpenFileDialog ofd = new OpenFileDialog { Title = "Select Alias Wire File" };
+            if (ofd.ShowDialog(RhinoEtoApp.MainWindow) != DialogResult.Ok)
+                return Result.Cancel;
+
+            if (!doc.Import(ofd.FileName))
+                return Result.Failure;
             return Result.Success;
         }
     }
