@@ -1,14 +1,7 @@
-using System;
 using Rhino;
 using Rhino.Commands;
-using Rhino.PlugIns;
-using Rhino.DocObjects;
-using Rhino.DocObjects.Tables;
-using Rhino.Geometry;
-using Rhino.FileIO;
 using Rhino.UI;
 using Eto.Forms;
-using Environment = System.Environment;
 
 namespace ImportAlias2027
 {

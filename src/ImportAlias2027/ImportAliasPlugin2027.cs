@@ -1,10 +1,7 @@
 using System;
 using System.IO;
-using Eto.Drawing;
-using Eto.Forms;
 using Rhino;
 using Rhino.DocObjects;
-using Rhino.DocObjects.Tables;
 using Rhino.FileIO;
 using Rhino.Geometry;
 using Rhino.PlugIns;
@@ -106,11 +103,10 @@ namespace ImportAlias2027
                 doc.Layers.Delete(0, true);
             }
 
-            ObjectTable objectTable = doc.Objects;
             ObjectEnumeratorSettings settings = new ObjectEnumeratorSettings();
             settings.ObjectTypeFilter = ObjectType.Brep;
 
-            foreach (RhinoObject obj in objectTable.GetObjectList(settings))
+            foreach (RhinoObject obj in doc.Objects.GetObjectList(settings))
             {
                 if (obj is BrepObject brep_obj)
                 {
