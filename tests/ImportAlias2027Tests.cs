@@ -159,11 +159,11 @@ namespace ImportAlias2027.Tests
         }
 
         [Fact]
-        public void RunDSReturnsExitCodeOrMinusOne()
+        public void RunAndWaitReturnsExitCodeOrMinusOne()
         {
-            Assert.Equal(3, ProcessHelper.RunDS("/bin/sh", "-c \"exit 3\""));
-            Assert.Equal(-1, ProcessHelper.RunDS("", ""));
-            Assert.Equal(-1, ProcessHelper.RunDS("/no/such/program", ""));
+            Assert.Equal(3, ProcessHelper.RunAndWait("/bin/sh", "-c \"exit 3\""));
+            Assert.Equal(-1, ProcessHelper.RunAndWait("", ""));
+            Assert.Equal(-1, ProcessHelper.RunAndWait("/no/such/program", ""));
         }
     }
 }

@@ -29,9 +29,9 @@ namespace ImportAlias2027
 
         protected override FileTypeList AddFileTypes(FileReadOptions options)
         {
-            FileTypeList atl = new FileTypeList();
-            atl.AddFileType("Alias wire file (*.wire)", "wire");
-            return atl;
+            FileTypeList fileTypes = new FileTypeList();
+            fileTypes.AddFileType("Alias wire file (*.wire)", "wire");
+            return fileTypes;
         }
 
         protected override void DisplayOptionsDialog(IntPtr parent, string description, string extension)
@@ -76,27 +76,27 @@ namespace ImportAlias2027
             
             EnvPathHelper.RepositionPathToFront(Path.GetDirectoryName(AliasPth));
             
-            string tmp_fn = Path.Combine(Path.GetTempPath(), "altorh.3dm");
-            string strPath = PlugIn.PathFromName(Name).Replace(Name + ".rhp", "AlTo3DM_2027.exe");
-            string args = $"\"{8}\" \"{filename}\" \"{tmp_fn}\"";
-            int nResult = ProcessHelper.RunDS(strPath, args);
+            string tempFileName = Path.Combine(Path.GetTempPath(), "altorh.3dm");
+            string converterPath = PlugIn.PathFromName(Name).Replace(Name + ".rhp", "AlTo3DM_2027.exe");
+            string args = $"\"8\" \"{filename}\" \"{tempFileName}\"";
+            int exitCode = ProcessHelper.RunAndWait(converterPath, args);
             
-            if (-2 == nResult)
+            if (-2 == exitCode)
             {
                 RhinoApp.WriteLine("Alias License information is not correct.\n");
                 AliasKey = ""; AliasVer = ""; AliasTyp = ""; AliasPth = "";
                 Dialogs.ShowMessage("Alias License information is not correct", "Fernhill Labs", ShowMessageButton.OK, ShowMessageIcon.Warning);
                 return false;
             }
-            else if (0 != nResult)
+            else if (0 != exitCode)
             {
                 Dialogs.ShowMessage("External Process Failed!\nPlease contact support", "Fernhill Labs", ShowMessageButton.OK, ShowMessageIcon.Warning);
                 RhinoApp.Write("Import Error: External converter failed.\n");
                 return false;
             }
 
-            RhinoDoc.ReadFile(tmp_fn, options);
-            File.Delete(tmp_fn);
+            RhinoDoc.ReadFile(tempFileName, options);
+            File.Delete(tempFileName);
 
             if (options.OpenMode)
             {
@@ -108,9 +108,9 @@ namespace ImportAlias2027
 
             foreach (RhinoObject obj in doc.Objects.GetObjectList(settings))
             {
-                if (obj is BrepObject brep_obj)
+                if (obj is BrepObject brepObject)
                 {
-                    Brep brep = brep_obj.BrepGeometry;
+                    Brep brep = brepObject.BrepGeometry;
                     if (brep != null && !brep.IsSurface)
                     {
                         foreach (BrepEdge edge in brep.Edges)

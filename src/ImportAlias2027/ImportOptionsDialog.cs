@@ -10,16 +10,16 @@ namespace ImportAlias2027
         public TextBox LicType = new TextBox();
         public TextBox LicPath = new TextBox();
 
-        public ImportOptionsDialog(string k, string v, string t, string p)
+        public ImportOptionsDialog(string key, string version, string licenseType, string licensePath)
         {
             Title = "Alias Product Configuration";
             Padding = new Padding(15);
             Resizable = false;
 
-            Key.Text = k;
-            Version.Text = v;
-            LicType.Text = t;
-            LicPath.Text = p;
+            Key.Text = key;
+            Version.Text = version;
+            LicType.Text = licenseType;
+            LicPath.Text = licensePath;
 
             // File browser button for the License Path
             Button btnBrowse = new Button { Text = "..." };

@@ -6,7 +6,7 @@ namespace ImportAlias2027
 {
     public static class ProcessHelper
     {
-        public static int RunDS(string filename, string arguments)
+        public static int RunAndWait(string filename, string arguments)
         {
             if (string.IsNullOrEmpty(filename))
                 return -1;
